@@ -1,0 +1,90 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Launcher.Tests
+{
+	public class LauncherTests : IDisposable
+	{
+		private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
+		private static readonly string Root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
+		private readonly string folder = Path.Combine(Path.GetTempPath(), "launcher-test-" + Guid.NewGuid().ToString("N"));
+		private readonly System.Collections.Generic.List<string> registered = new System.Collections.Generic.List<string>();
+
+		public LauncherTests()
+		{
+			File.Delete(Program.SettingsFile);
+			Program.SettingsForm = new ContextSettings();
+			Program.Warnings.Clear();
+		}
+
+		public void Dispose()
+		{
+			registered.ForEach(name => Registry.LocalMachine.DeleteSubKeyTree(UninstallKey + name, false));
+			if (Directory.Exists(folder)) Directory.Delete(folder, true);
+			File.Delete(Program.SettingsFile);
+		}
+
+		/// <summary>
+		/// Installs the stand-in game with stubs/install-game and gives its folder.
+		/// </summary>
+		private string Install(string displayName, string executable)
+		{
+			registered.Add(displayName);
+			var process = Process.Start(new ProcessStartInfo(Path.Combine(Root, "stubs", "install-game"), $"\"{displayName}\" \"{folder}\" {executable}") { UseShellExecute = false });
+			process.WaitForExit();
+			Assert.Equal(0, process.ExitCode);
+			return folder;
+		}
+
+		[Fact]
+		public void CommandLineGivesValuesOfEachParameter()
+		{
+			var arguments = new Arguments(new[] { "-skiptogame", "ESO", "--Arguments", "a b", "/console" });
+			Assert.Equal("ESO", arguments["skiptogame"][0]);
+			Assert.Equal("a b", arguments["arguments"][0]);
+			Assert.NotNull(arguments["console"]);
+			Assert.Null(arguments["console"][0]);
+			Assert.Null(arguments["missing"]);
+		}
+
+		[Fact]
+		public void SettingsAreWrittenAndReadBackWithTheirType()
+		{
+			string file = Program.SettingsFile;
+			Assert.Equal(1, NativeMethods.GetSetting("FFXIV_General", "Language", file, typeof(int), 1));
+
+			File.WriteAllLines(file, new[] { "; hook settings", "[ESO_Graphics]", "EnableFog=1", "", "[Other]", "Key=value" });
+			NativeMethods.SetSetting("ESO_Graphics", "ObjectDrawDistanceMax", 1.5f, file);
+			NativeMethods.SetSetting("ESO_Graphics", "EnableFog", 0, file);
+			NativeMethods.SetSetting("General", "Context", "ESO", file);
+
+			Assert.Equal(1.5f, NativeMethods.GetSetting("ESO_Graphics", "ObjectDrawDistanceMax", file, typeof(float), 0f));
+			Assert.Equal(0, NativeMethods.GetSetting("ESO_Graphics", "EnableFog", file, typeof(int), 1));
+			Assert.Equal("ESO", Program.Context);
+			Assert.Equal(7, NativeMethods.GetSetting("ESO_Graphics", "Missing", file, typeof(int), 7));
+			Assert.Equal(2f, NativeMethods.GetSetting("Other", "Key", file, typeof(float), 2f));
+			Assert.Equal(new[] { "; hook settings", "[ESO_Graphics]", "EnableFog=0", "ObjectDrawDistanceMax=1.5", "", "[Other]", "Key=value", "[General]", "Context=ESO" }, File.ReadAllLines(file));
+		}
+
+		[Fact]
+		public void ContextListFindsRegisteredGamesOnly()
+		{
+			string installed = Install("The Elder Scrolls Online", "game/client/eso64.exe");
+
+			var contexts = new ContextList();
+
+			HookContext eso = contexts.GetContextByName("ESO");
+			Assert.True(eso.IsInstalled);
+			Assert.Equal(Path.Combine(installed, "game", "client"), eso.ProcessDirectory);
+			Assert.Equal("eso64.exe", eso.ProcessExecutable);
+			Assert.False(contexts.GetContextByName("FFXIV").IsInstalled);
+			Assert.Null(contexts.GetContextByName("Unknown"));
+			Assert.Empty(Program.Warnings);
+		}
+	}
+}
