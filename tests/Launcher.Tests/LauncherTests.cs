@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Microsoft.Win32;
 using Xunit;
 
@@ -39,6 +40,31 @@ namespace Launcher.Tests
 			process.WaitForExit();
 			Assert.Equal(0, process.ExitCode);
 			return folder;
+		}
+
+		/// <summary>
+		/// Waits a little for the stand-in game to write launched.txt, and gives its lines.
+		/// </summary>
+		private static string[] Launched(string directory)
+		{
+			string file = Path.Combine(directory, "launched.txt");
+			for (int i = 0; i < 50 && !File.Exists(file); i++) Thread.Sleep(100);
+			return File.ReadAllLines(file);
+		}
+
+		[Fact]
+		public void SkipToGameStartsItWithArgumentsAndHook()
+		{
+			string directory = Path.Combine(Install("The Elder Scrolls Online", "game/client/eso64.exe"), "game", "client");
+
+			// A failure would stop Main at a message box, so it must return.
+			var main = new Thread(() => Program.Main(new[] { "-skiptogame", "ESO", "-arguments", "x", "-console", "1" }));
+			main.SetApartmentState(ApartmentState.STA);
+			main.Start();
+			Assert.True(main.Join(30000), "Program.Main shows a message box");
+
+			Assert.Equal($"Language.2=en viewer_id= onetime_token= x cwd={directory} Hook64_UseConsole=1", Assert.Single(Launched(directory)).Split(new[] { " args=" }, 2, StringSplitOptions.None)[1]);
+			Assert.Equal("ESO", Program.Context);
 		}
 
 		[Fact]
