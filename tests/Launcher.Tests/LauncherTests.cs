@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -111,6 +113,46 @@ namespace Launcher.Tests
 			Assert.False(contexts.GetContextByName("FFXIV").IsInstalled);
 			Assert.Null(contexts.GetContextByName("Unknown"));
 			Assert.Empty(Program.Warnings);
+		}
+
+		[Theory]
+		[InlineData("fr", "default", true, "Language.2=fr viewer_id= onetime_token= product_id=215828 is_steam=true")]
+		[InlineData("de", "user", true, "Language.2=de viewer_id= onetime_token= ")]
+		[InlineData("de", "steam", false, "Language.2=de viewer_id= onetime_token= product_id=215828 is_steam=true")]
+		[InlineData("es", "default", false, "Language.2=en viewer_id= onetime_token= ")]
+		public void EsoArgumentsFollowLanguageAndLoginType(string language, string loginType, bool steamInstall, string expected)
+		{
+			NativeMethods.SetSetting("ESO_General", "Language", language, Program.SettingsFile);
+			NativeMethods.SetSetting("ESO_General", "LoginType", loginType, Program.SettingsFile);
+			string installed = Install("The Elder Scrolls Online", "\"The Elder Scrolls Online/game/client/eso64.exe\"");
+			if (steamInstall) File.WriteAllText(Path.Combine(installed, "installScript.vdf"), "");
+
+			Assert.Equal(expected, new ContextList().GetContextByName("ESO").Arguments);
+		}
+
+		[Fact]
+		public void EsoSettingsPageShowsAndWritesSettings()
+		{
+			File.WriteAllLines(Program.SettingsFile, new[] { "[ESO_General]", "Language=fr", "[ESO_Graphics]", "EnableFog=1", "ObjectDrawDistanceMin=0.4" });
+			Install("The Elder Scrolls Online", "game/client/eso64.exe");
+
+			var page = new ContextList().GetContextByName("ESO").SettingsTab;
+			Assert.Same(page, Assert.Single(Program.SettingsForm.SettingsTabs.TabPages.Cast<TabPage>()));
+			var checkBoxes = page.Controls.OfType<CheckBox>().ToList();
+			var comboBoxes = page.Controls.OfType<ComboBox>().ToList();
+			var textBoxes = page.Controls.OfType<TextBox>().ToList();
+			Assert.Equal(new[] { 12, 2, 4 }, new[] { checkBoxes.Count, comboBoxes.Count, textBoxes.Count });
+			Assert.True(checkBoxes.Single(box => box.Text == "Enable Fog").Checked);
+			Assert.False(checkBoxes.Single(box => box.Text == "Enable Grass").Checked);
+			Assert.Equal("French", comboBoxes[0].Text);
+			Assert.Equal("0.4", textBoxes[0].Text);
+
+			checkBoxes.Single(box => box.Text == "Enable Grass").Checked = true;
+			comboBoxes[1].SelectedIndex = 2;
+			textBoxes[1].Text = "1.5";
+			textBoxes[2].Text = "far";
+
+			Assert.Equal(new[] { "[ESO_General]", "Language=fr", "LoginType=steam", "[ESO_Graphics]", "EnableFog=1", "ObjectDrawDistanceMin=0.4", "EnableGrass=1", "ObjectDrawDistanceMax=1.5" }, File.ReadAllLines(Program.SettingsFile));
 		}
 	}
 }
