@@ -54,7 +54,7 @@ namespace Launcher
                     catch (System.Exception) { }
                 }
 
-                var chatDirectory = new DirectoryInfo(ProcessDirectory + "\\");
+                var chatDirectory = new DirectoryInfo(ProcessDirectory);
 
                 // Per-chat settings files matching chat_config_*.xml are removed by the same rules
                 // and add to the same counter.

@@ -154,5 +154,20 @@ namespace Launcher.Tests
 
 			Assert.Equal(new[] { "[ESO_General]", "Language=fr", "LoginType=steam", "[ESO_Graphics]", "EnableFog=1", "ObjectDrawDistanceMin=0.4", "EnableGrass=1", "ObjectDrawDistanceMax=1.5" }, File.ReadAllLines(Program.SettingsFile));
 		}
+
+		[Theory]
+		[InlineData("xigncode_tw_live", " (Taiwan)", typeof(TreeOfSaviorTaiwanLogin))]
+		[InlineData("xigncode_jp_live", " (Japan)", typeof(TreeOfSaviorJapanLogin))]
+		[InlineData("xigncode_thi_live", " (Thailand)", null)]
+		[InlineData(null, " (Steam)", null)]
+		public void TosEditionFollowsItsFolder(string editionFolder, string affix, Type form)
+		{
+			string installed = Install("Tree of Savior", "release/Client_tos.exe");
+			if (editionFolder != null) Directory.CreateDirectory(Path.Combine(installed, "release", editionFolder));
+
+			HookContext tos = new ContextList().GetContextByName("TOS");
+			Assert.Equal(affix, tos.TitleAffix);
+			Assert.Equal(form, tos.MainForm?.GetType());
+		}
 	}
 }
