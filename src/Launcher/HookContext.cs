@@ -110,7 +110,9 @@ namespace Launcher
 				Environment.Exit(0);
 			}
 
-			string executable = Path.Combine(ProcessDirectory ?? "", ProcessExecutable ?? "");
+			// A Windows folder (MS2's database gives one) also works where the separator is '/'.
+			string directory = (ProcessDirectory ?? "").Replace('\\', Path.DirectorySeparatorChar);
+			string executable = Path.Combine(directory, ProcessExecutable ?? "");
 			if (!File.Exists(executable))
 			{
 				MessageBox.Show(string.Format(Resources.MessageBox_Context_File_Not_Found, executable), Resources.MessageBox_Title_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -120,7 +122,7 @@ namespace Launcher
 			Process process;
 			try
 			{
-				process = Process.Start(new ProcessStartInfo(executable, Arguments ?? "") { WorkingDirectory = ProcessDirectory, UseShellExecute = false });
+				process = Process.Start(new ProcessStartInfo(executable, Arguments ?? "") { WorkingDirectory = directory, UseShellExecute = false });
 			}
 			catch (Win32Exception exception)
 			{

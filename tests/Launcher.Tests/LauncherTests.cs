@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -33,14 +32,19 @@ namespace Launcher.Tests
 		}
 
 		/// <summary>
-		/// Installs the stand-in game with stubs/install-game and gives its folder.
+		/// Installs the stand-in game as stubs/install-game does, in this process's registry, and
+		/// gives its folder.
 		/// </summary>
 		private string Install(string displayName, string executable)
 		{
 			registered.Add(displayName);
-			var process = Process.Start(new ProcessStartInfo(Path.Combine(Root, "stubs", "install-game"), $"\"{displayName}\" \"{folder}\" {executable}") { UseShellExecute = false });
-			process.WaitForExit();
-			Assert.Equal(0, process.ExitCode);
+			using (var key = Registry.LocalMachine.CreateSubKey(UninstallKey + displayName))
+			{
+				key.SetValue("DisplayName", displayName);
+				key.SetValue("InstallLocation", folder);
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, executable)));
+			File.Copy(Path.Combine(Root, "stubs", "game"), Path.Combine(folder, executable));
 			return folder;
 		}
 
@@ -124,7 +128,7 @@ namespace Launcher.Tests
 		{
 			NativeMethods.SetSetting("ESO_General", "Language", language, Program.SettingsFile);
 			NativeMethods.SetSetting("ESO_General", "LoginType", loginType, Program.SettingsFile);
-			string installed = Install("The Elder Scrolls Online", "\"The Elder Scrolls Online/game/client/eso64.exe\"");
+			string installed = Install("The Elder Scrolls Online", "The Elder Scrolls Online/game/client/eso64.exe");
 			if (steamInstall) File.WriteAllText(Path.Combine(installed, "installScript.vdf"), "");
 
 			Assert.Equal(expected, new ContextList().GetContextByName("ESO").Arguments);
@@ -168,6 +172,31 @@ namespace Launcher.Tests
 			HookContext tos = new ContextList().GetContextByName("TOS");
 			Assert.Equal(affix, tos.TitleAffix);
 			Assert.Equal(form, tos.MainForm?.GetType());
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void Ms2IsFoundThroughThePublisherDatabase(bool listed)
+		{
+			string game = Path.Combine(folder, "MapleStory 2");
+			Directory.CreateDirectory(Path.Combine(folder, "NexonLauncher"));
+			Directory.CreateDirectory(game);
+			File.Copy(Path.Combine(Root, "stubs", "game"), Path.Combine(game, "MapleStory2.exe"));
+			File.WriteAllText(Path.Combine(folder, "NexonLauncher", "installed-apps.db"), "{\"installedApps\":{\"1\":{\"name\":\"other\",\"installPath\":\"/other\"}" +
+				(listed ? ",\"2\":{\"name\":\"maplestory2\",\"installPath\":\"" + game + "\"}" : "") + "}}");
+			string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+			try
+			{
+				HookContext ms2 = new ContextList().GetContextByName("MS2");
+				Assert.Equal(listed, ms2.IsInstalled);
+				Assert.Equal(listed ? game + "\\" : null, ms2.ProcessDirectory);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+			}
 		}
 	}
 }
