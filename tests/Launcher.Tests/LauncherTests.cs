@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -196,6 +199,44 @@ namespace Launcher.Tests
 			finally
 			{
 				Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+			}
+		}
+
+		[Fact]
+		public void FfxivSignsInWithTheLoginService()
+		{
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			var server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(Root, "stubs", "ffxiv-login")}\" {port} 2026.12.01.0000.0000 alice secret 123456") { UseShellExecute = false });
+			try
+			{
+				for (int i = 0; ; i++)
+				{
+					try { new TcpClient("127.0.0.1", port).Close(); break; }
+					catch (SocketException) when (i < 50) { Thread.Sleep(100); }
+				}
+				NativeMethods.SetSetting("FFXIV_General", "LoginServer", $"http://127.0.0.1:{port}", Program.SettingsFile);
+				string version = Path.Combine(Install("FINAL FANTASY XIV ONLINE", "game/ffxiv_dx11.exe"), "game", "ffxivgame.ver");
+				File.WriteAllText(version, "2026.12.01.0000.0000");
+				var ffxiv = (FFXIVContext)new ContextList().GetContextByName("FFXIV");
+				Assert.IsType<FFXIVLoginForm>(ffxiv.MainForm);
+
+				var login = ffxiv.ValidateUser("alice", "secret", "123456");
+				Assert.True(login.LoggedIn);
+				Assert.Matches("^[0-9a-f]{56}$", login.SessionId);
+
+				login = ffxiv.ValidateUser("alice", "wrong", "123456");
+				Assert.False(login.LoggedIn);
+				Assert.Equal(string.Format(Properties.Resources.MessageBox_Authentication_FFXIV_Invalid_Details, "ID or password is incorrect."), login.ErrorMessage);
+
+				File.WriteAllText(version, "2026.01.01.0000.0000");
+				Assert.Equal(Properties.Resources.MessageBox_Authentication_Version_Error, ffxiv.ValidateUser("alice", "secret", "123456").ErrorMessage);
+			}
+			finally
+			{
+				server.Kill();
 			}
 		}
 	}
