@@ -13,12 +13,12 @@ namespace CompactHelper
 	{
 		public const string RelaunchMark = "-relaunched";
 
+		/// <summary>
+		/// The mark is read from the command line of the current process.
+		/// </summary>
 		public static bool HasRelaunched(this Process process)
 		{
-			// The current process reads its own command line; a process this one started reads
-			// the arguments it was given.
-			string[] arguments = process.Id == Process.GetCurrentProcess().Id ? Environment.GetCommandLineArgs() : process.StartInfo.Arguments.Split(' ');
-			return arguments.Contains(RelaunchMark);
+			return process.Id == Process.GetCurrentProcess().Id && Environment.GetCommandLineArgs().Contains(RelaunchMark);
 		}
 
 		public static Process RelaunchAsAdministrator()
