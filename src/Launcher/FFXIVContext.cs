@@ -35,13 +35,14 @@ namespace Launcher
 
 		public LoginResult ValidateUser(string user, string password, string oneTimePassword)
 		{
+			string server = NativeMethods.GetSetting("FFXIV_General", "LoginServer", Program.SettingsFile, typeof(string), "");
 			try
 			{
-				string page = Request(Resources.URL_FFXIV_GetStoredId, null, out _);
+				string page = Request(server, Resources.URL_FFXIV_GetStoredId, null, out _);
 				string stored = Regex.Match(page, "name=\"_STORED_\" value=\"([^\"]*)\"").Groups[1].Value;
 
 				string data = string.Format(Resources.Authentication_FFXIV_Post_Data, HttpUtility.UrlEncode(stored), HttpUtility.UrlEncode(user), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(oneTimePassword));
-				string answer = Request(Resources.URL_FFXIV_IsUserValid, data, out _);
+				string answer = Request(server, Resources.URL_FFXIV_IsUserValid, data, out _);
 
 				Match login = Regex.Match(answer, "login=auth,ok,sid,([^,]+),");
 				if (!login.Success)
@@ -50,7 +51,7 @@ namespace Launcher
 					return new LoginResult { ErrorMessage = string.Format(Resources.MessageBox_Authentication_FFXIV_Invalid_Details, refusal) };
 				}
 
-				Request(string.Format(Resources.URL_FFXIV_PatchGameVer, GameVersion, login.Groups[1].Value), "", out WebHeaderCollection headers);
+				Request(server, string.Format(Resources.URL_FFXIV_PatchGameVer, GameVersion, login.Groups[1].Value), "", out WebHeaderCollection headers);
 				return new LoginResult { LoggedIn = true, SessionId = headers["X-Patch-Unique-Id"] };
 			}
 			catch (WebException exception) when ((exception.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Conflict)
@@ -69,11 +70,10 @@ namespace Launcher
 
 		/// <summary>
 		/// GETs the url, or POSTs the form data to it when there is any, and gives the answer's text
-		/// and headers.
+		/// and headers. A server, when given, replaces the url's scheme, host and port.
 		/// </summary>
-		private static string Request(string url, string data, out WebHeaderCollection headers)
+		private static string Request(string server, string url, string data, out WebHeaderCollection headers)
 		{
-			string server = NativeMethods.GetSetting("FFXIV_General", "LoginServer", Program.SettingsFile, typeof(string), "");
 			if (server != "")
 			{
 				var target = new Uri(server);

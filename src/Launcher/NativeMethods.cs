@@ -64,7 +64,7 @@ namespace Launcher
 		{
 			if (!File.Exists(file)) return defaultValue;
 
-			string value = FindKey(File.ReadAllLines(file).ToList(), section, key, out int index);
+			string value = FindKey(File.ReadAllLines(file).ToList(), section, key, out _);
 			if (value == null) return defaultValue;
 
 			try
