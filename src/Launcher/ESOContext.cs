@@ -26,9 +26,9 @@ namespace Launcher
             {
                 string lang = NativeMethods.GetSetting("ESO_General", "Language", Program.SettingsFile, typeof(string), "en");
 
-                // Only "en", "fr" and "de" are passed through. Any other stored value, including
-                // the "default" entry from the combo box, comes back as "en".
-                if (lang == "en" || lang == "fr" || lang == "de") return lang;
+                // Only "default", "en", "fr" and "de" are passed through. Any other stored value
+                // comes back as "en".
+                if (lang == "default" || lang == "en" || lang == "fr" || lang == "de") return lang;
                 else return "en";
             }
         }

@@ -26,7 +26,7 @@ namespace Launcher
             if (!File.Exists(path))
                 return;
 
-            using (var stream = new FileStream(path, FileMode.Open))
+            using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 json = DynamicJson.Parse(stream);
 

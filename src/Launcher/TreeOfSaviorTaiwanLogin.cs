@@ -72,10 +72,10 @@ namespace Launcher
 						
 				//Decrypt command line
 				var encryptedData = Enumerable.Range(0, encrypted.Length).Where(x => x % 2 == 0).Select(x => Convert.ToByte(encrypted.Substring(x, 2), 16)).ToArray();
-				// Subtracts the key from each byte and wraps modulo 256, e.g. 0x4A - 42 = 0x20,
-				// before the bytes are read as ASCII.
+				// Xors each byte with the key, e.g. 0x0A ^ 42 = 0x20, before the bytes are read as
+				// ASCII.
 				for (int i = 0; i < encryptedData.Length; i++)
-				    encryptedData[i] -= xorValue;
+				    encryptedData[i] ^= xorValue;
 				string command = Encoding.ASCII.GetString(encryptedData);
 				
 				// The match needs the trailing space, so only a command that has arguments after

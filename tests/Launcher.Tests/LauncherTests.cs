@@ -127,6 +127,7 @@ namespace Launcher.Tests
 		[InlineData("de", "user", true, "Language.2=de viewer_id= onetime_token= ")]
 		[InlineData("de", "steam", false, "Language.2=de viewer_id= onetime_token= product_id=215828 is_steam=true")]
 		[InlineData("es", "default", false, "Language.2=en viewer_id= onetime_token= ")]
+		[InlineData("default", "default", false, "")]
 		public void EsoArgumentsFollowLanguageAndLoginType(string language, string loginType, bool steamInstall, string expected)
 		{
 			NativeMethods.SetSetting("ESO_General", "Language", language, Program.SettingsFile);
