@@ -11,7 +11,7 @@ namespace Launcher
         private readonly FFXIVContext _context;
 
         private IContainer components;
-        private Label label1;
+        private Label UserNameLabel;
         public CompactHelper.Forms.ImageButton StartButton;
         private CompactHelper.Forms.ImageTextBox PasswordTextBox;
         private CompactHelper.Forms.ImageButton ExitButton;
@@ -19,9 +19,9 @@ namespace Launcher
         private CompactHelper.Forms.LinkLabel LodestoneLabel;
         private CompactHelper.Forms.LinkLabel ForumsLabel;
         private CompactHelper.Forms.LinkLabel MogstationLabel;
-        private Label label2;
+        private Label PasswordLabel;
         private CompactHelper.Forms.ImageTextBox OneTimeTextBox;
-        private Label label3;
+        private Label OneTimeLabel;
         private CompactHelper.Forms.ImageTextBox UserNameTextBox;
         private Label titleLabel;
 
@@ -223,10 +223,10 @@ namespace Launcher
             var uiFont = new Font("Segoe UI Symbol", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
             var focusColor = Color.FromArgb(243, 48, 37);
 
-            label1 = new Label();
+            UserNameLabel = new Label();
             SaveDetailsCheckbox = new CheckBox();
-            label2 = new Label();
-            label3 = new Label();
+            PasswordLabel = new Label();
+            OneTimeLabel = new Label();
             titleLabel = new Label();
             OneTimeTextBox = new CompactHelper.Forms.ImageTextBox();
             MogstationLabel = new CompactHelper.Forms.LinkLabel();
@@ -238,16 +238,16 @@ namespace Launcher
             StartButton = new CompactHelper.Forms.ImageButton();
             SuspendLayout();
 
-            // label1
-            label1.AutoSize = true;
-            label1.BackColor = Color.Transparent;
-            label1.Font = uiFont;
-            label1.ForeColor = Color.White;
-            label1.Location = new Point(52, 240);
-            label1.Name = "label1";
-            label1.Size = new Size(92, 17);
-            label1.TabIndex = 10;
-            label1.Text = "Square Enix ID";
+            // UserNameLabel
+            UserNameLabel.AutoSize = true;
+            UserNameLabel.BackColor = Color.Transparent;
+            UserNameLabel.Font = uiFont;
+            UserNameLabel.ForeColor = Color.White;
+            UserNameLabel.Location = new Point(52, 240);
+            UserNameLabel.Name = "UserNameLabel";
+            UserNameLabel.Size = new Size(92, 17);
+            UserNameLabel.TabIndex = 10;
+            UserNameLabel.Text = "Square Enix ID";
 
             // SaveDetailsCheckbox
             SaveDetailsCheckbox.AutoSize = true;
@@ -262,27 +262,27 @@ namespace Launcher
             SaveDetailsCheckbox.UseVisualStyleBackColor = false;
             SaveDetailsCheckbox.CheckedChanged += SaveDetailsCheckboxCheckedChanged;
 
-            // label2
-            label2.AutoSize = true;
-            label2.BackColor = Color.Transparent;
-            label2.Font = uiFont;
-            label2.ForeColor = Color.White;
-            label2.Location = new Point(7, 263);
-            label2.Name = "label2";
-            label2.Size = new Size(136, 17);
-            label2.TabIndex = 11;
-            label2.Text = "Square Enix Password";
+            // PasswordLabel
+            PasswordLabel.AutoSize = true;
+            PasswordLabel.BackColor = Color.Transparent;
+            PasswordLabel.Font = uiFont;
+            PasswordLabel.ForeColor = Color.White;
+            PasswordLabel.Location = new Point(7, 263);
+            PasswordLabel.Name = "PasswordLabel";
+            PasswordLabel.Size = new Size(136, 17);
+            PasswordLabel.TabIndex = 11;
+            PasswordLabel.Text = "Square Enix Password";
 
-            // label3
-            label3.AutoSize = true;
-            label3.BackColor = Color.Transparent;
-            label3.Font = uiFont;
-            label3.ForeColor = Color.White;
-            label3.Location = new Point(18, 286);
-            label3.Name = "label3";
-            label3.Size = new Size(125, 17);
-            label3.TabIndex = 17;
-            label3.Text = "One-Time Password";
+            // OneTimeLabel
+            OneTimeLabel.AutoSize = true;
+            OneTimeLabel.BackColor = Color.Transparent;
+            OneTimeLabel.Font = uiFont;
+            OneTimeLabel.ForeColor = Color.White;
+            OneTimeLabel.Location = new Point(18, 286);
+            OneTimeLabel.Name = "OneTimeLabel";
+            OneTimeLabel.Size = new Size(125, 17);
+            OneTimeLabel.TabIndex = 17;
+            OneTimeLabel.Text = "One-Time Password";
 
             // titleLabel
             titleLabel.AutoSize = true;
@@ -417,7 +417,7 @@ namespace Launcher
             ClientSize = new Size(439, 347);
             Controls.Add(titleLabel);
             Controls.Add(OneTimeTextBox);
-            Controls.Add(label3);
+            Controls.Add(OneTimeLabel);
             Controls.Add(MogstationLabel);
             Controls.Add(ForumsLabel);
             Controls.Add(LodestoneLabel);
@@ -425,8 +425,8 @@ namespace Launcher
             Controls.Add(ExitButton);
             Controls.Add(PasswordTextBox);
             Controls.Add(UserNameTextBox);
-            Controls.Add(label2);
-            Controls.Add(label1);
+            Controls.Add(PasswordLabel);
+            Controls.Add(UserNameLabel);
             Controls.Add(StartButton);
             DoubleBuffered = true;
             Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
