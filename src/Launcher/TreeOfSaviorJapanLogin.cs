@@ -86,7 +86,7 @@ namespace Launcher
             loginPanel.Hide();
         }
 
-        private void TreeOfSaviorLogin_Shown(object sender, EventArgs e)
+        private void TreeOfSaviorJapanLogin_Shown(object sender, EventArgs e)
         {
             tosBrowser.Navigate(new Uri("https://login.nexon.co.jp/login/?gm=tos"));
             loadingLabel.Visible = true;
@@ -158,7 +158,7 @@ namespace Launcher
             Name = "TreeOfSaviorJapanLogin";
             StartPosition = FormStartPosition.CenterParent;
             Text = "Tree of Savior - Login";
-            Shown += TreeOfSaviorLogin_Shown;
+            Shown += TreeOfSaviorJapanLogin_Shown;
             loginPanel.ResumeLayout(false);
             ResumeLayout(false);
         }
