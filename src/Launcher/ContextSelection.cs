@@ -42,7 +42,7 @@ namespace Launcher
 		{
 			base.OnLoad(e);
 			installed = new ListCollection<HookContext>(Program.Contexts.Where(context => context.IsInstalled));
-			contextList.Items.AddRange(installed.Select(context => (object)(context.Title + context.TitleAffix)).ToArray());
+			contextList.Items.AddRange(installed.Select(context => context.Title + context.TitleAffix).ToArray());
 		}
 
 		protected override void OnShown(EventArgs e)

@@ -99,7 +99,7 @@ namespace Launcher
 					this.DialogResult = DialogResult.OK;
 				}
 			}
-			catch(Exception exception) { /*Just means we don't have a command line yet*/ }
+			catch (Exception) { /*Just means we don't have a command line yet*/ }
 		}
 
 		/// <summary>
